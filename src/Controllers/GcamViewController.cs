@@ -271,6 +271,8 @@ namespace GCamator.Classes.Controllers
             }
             else
             {
+                cam.IsDownloadStarted = false;
+                ChangeDownloadProgressState(pd, db, cam);
                 OnDownloadFailed();
             }
         }
@@ -396,15 +398,16 @@ namespace GCamator.Classes.Controllers
                 var downloadedBytesIndex = cursor.GetColumnIndex("bytes_so_far");
                 var totalSizeBytesIndex = cursor.GetColumnIndex("total_size");
                 cam.SizeBytes = cursor.GetInt(totalSizeBytesIndex);
+                var statusIndex = cursor.GetColumnIndex("status");
+                var status = cursor.GetInt(statusIndex);
                 // DownloadManager reports a total size below 1 until the server answers, so the
-                // loop waits and polls again instead of dividing by zero below.
-                if (cam.SizeBytes < 1)
+                // loop waits and polls again instead of dividing by zero below; a download that
+                // fails before its size is known ends in the switch.
+                if (cam.SizeBytes < 1 && status != (int)DownloadStatus.Failed)
                 {
                     await Task.Delay(1000);
                     continue;
                 }
-                var statusIndex = cursor.GetColumnIndex("status");
-                var status = cursor.GetInt(statusIndex);
 
 
                 switch (status)

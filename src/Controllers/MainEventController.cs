@@ -225,6 +225,12 @@ namespace GCamator.Classes.Controllers
             about = view.FindViewById<CardView>(Resource.Id.about_card);
             fb_page = view.FindViewById<CardView>(Resource.Id.fb_page_card);
 
+            lang1 = view.FindViewById<TextView>(Resource.Id.lang1);
+            lang2 = view.FindViewById<TextView>(Resource.Id.lang2);
+            lang3 = view.FindViewById<TextView>(Resource.Id.lang3);
+            lang4 = view.FindViewById<TextView>(Resource.Id.lang4);
+            lang5 = view.FindViewById<TextView>(Resource.Id.lang5);
+
             pvc = (Context as SuperActivity).PopupViewController;
             psc = (Context as SuperActivity).PopupSheetController;
 
@@ -521,6 +527,7 @@ namespace GCamator.Classes.Controllers
             faq.Click += Faq_Click;
             about.Click += About_Click;
             fb_page.Click += Fb_page_Click;
+            lang3.Click += Lang3_Click;
 
             coverFrame.Click += CoverFrame_Click;
 

@@ -95,6 +95,42 @@ namespace GCamator.Classes.Controllers
         }
 
         /// <summary>
+        /// Builds the sheet and its cover once, puts them on parent when they are not there yet,
+        /// and sets the content. viewArea, the part of the sheet shown when open, is more than half
+        /// the screen, so a short drag snaps back.
+        /// </summary>
+        public void Init(RelativeLayout parent, View content)
+        {
+            if (pView == null)
+            {
+                pView = (CardView)LayoutInflater.FromContext(Context).Inflate(Resource.Layout.popup_sheet_layout, parent, false);
+                dragger = pView.FindViewById<RelativeLayout>(Resource.Id.sheet_dragger);
+                titleView = pView.FindViewById<TextView>(Resource.Id.sheet_title);
+                contentSpace = pView.FindViewById<RelativeLayout>(Resource.Id.sheet_content);
+
+                frameLayout = new FrameLayout(Context) { Alpha = 0, Visibility = ViewStates.Gone };
+                frameLayout.SetBackgroundColor(Color.Black);
+                frameLayout.Click += FrameLayout_Click;
+                pView.Click += PView_Click;
+
+                viewArea = metrics.HeightPixels * 0.75f;
+                touchListener = new OnTouchListener(Context, pView, metrics.HeightPixels - viewArea, frameLayout, metrics.HeightPixels);
+                touchListener.TouchReleased += TouchListener_TouchReleased;
+                dragger.SetOnTouchListener(touchListener);
+
+                pView.TranslationY = metrics.HeightPixels;
+            }
+
+            this.parent = parent;
+            if (frameLayout.Parent == null)
+                parent.AddView(frameLayout, new RelativeLayout.LayoutParams(-1, -1));
+            if (pView.Parent == null)
+                parent.AddView(pView);
+
+            Content = content;
+        }
+
+        /// <summary>
         /// Closes when dragged past half of the travel span, otherwise snaps back open. Example:
         /// 2000 px screen, 800 px viewArea gives 1000 + 1200 = 2200, threshold 1100.
         /// </summary>
