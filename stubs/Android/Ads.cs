@@ -17,14 +17,8 @@ namespace Android.Gms.Ads
 
     public class AdView : ViewGroup
     {
-        public bool IsLoaded { get; private set; }
         public AdView(Context context) : base(context) { }
-
-        public void LoadAd(AdRequest request)
-        {
-            IsLoaded = true;
-            Device.Current.Write("banner loaded");
-        }
+        public void LoadAd(AdRequest request) => Device.Current.Write("banner loaded");
     }
 }
 

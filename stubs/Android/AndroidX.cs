@@ -112,7 +112,7 @@ namespace AndroidX.RecyclerView.Widget
 
     public class LinearSmoothScroller : RecyclerView.SmoothScroller
     {
-        public const int SnapToStart = -1, SnapToEnd = 1, SnapToAny = 0;
+        public const int SnapToStart = -1, SnapToAny = 0;
         public LinearSmoothScroller(Context context) { }
         protected virtual float CalculateSpeedPerPixel(DisplayMetrics displayMetrics) => 25f / (160 * displayMetrics.Density);
         protected virtual int CalculateTimeForScrolling(int dx) => (int)Math.Ceiling(Math.Abs(dx) * 25f / 160);

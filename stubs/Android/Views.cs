@@ -26,7 +26,6 @@ namespace Android.Views
         public bool Enabled = true;
         public IViewParent Parent { get; internal set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
-        public Color BackgroundColor { get; private set; }
         public event EventHandler Click;
         IOnTouchListener touchListener;
         ViewPropertyAnimator animator;
@@ -42,7 +41,7 @@ namespace Android.Views
 
         public void SetOnTouchListener(IOnTouchListener listener) => touchListener = listener;
         public bool DispatchTouchEvent(MotionEvent e) => touchListener?.OnTouch(this, e) ?? false;
-        public void SetBackgroundColor(Color color) => BackgroundColor = color;
+        public void SetBackgroundColor(Color color) { }
         public ViewPropertyAnimator Animate() => animator ??= new ViewPropertyAnimator(this);
 
         public T FindViewById<T>(int id) where T : View => (T)Find(v => v.Id == id);

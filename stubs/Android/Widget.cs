@@ -21,9 +21,8 @@ namespace Android.Widget
 
     public class ScrollView : FrameLayout
     {
-        public int ScrollY { get; private set; }
         public ScrollView(Context context) : base(context) { }
-        public void ScrollTo(int x, int y) => ScrollY = y;
+        public void ScrollTo(int x, int y) { }
     }
 
     public enum LayoutRules { AlignParentLeft = 9, AlignParentRight = 11, CenterInParent = 13 }
@@ -47,7 +46,6 @@ namespace Android.Widget
         string text = "";
         public event EventHandler<TextChangedEventArgs> TextChanged;
         public float TextSize { get; set; } = 14;
-        public Color TextColor { get; private set; }
         /// <summary>The styled text last given to SetText, until Text is set again.</summary>
         public SpannableString TextFormatted { get; private set; }
 
@@ -72,7 +70,7 @@ namespace Android.Widget
             TextFormatted = styled;
         }
 
-        public void SetTextColor(Color color) => TextColor = color;
+        public void SetTextColor(Color color) { }
 
         public enum BufferType { Normal, Spannable, Editable }
     }

@@ -10,7 +10,7 @@ device.OnEnded += how =>
     Environment.Exit(0);
 };
 device.Launch();
-device.RunFor(1000);
+device.RunFor(2000);
 Show();
 
 string line;
