@@ -10,6 +10,7 @@ using Xunit;
 
 namespace App.Tests
 {
+    [Collection("app")]
     public class DownloadTests
     {
         static string Apk(Device phone) => Path.Combine(phone.StorageFolder, "external", "files", "GCamator", "gcam.apk");

@@ -8,6 +8,7 @@ using Xunit;
 
 namespace App.Tests
 {
+    [Collection("app")]
     public class GcamTests
     {
         static string[] Matches(string screen, string pattern) =>

@@ -10,6 +10,7 @@ using Xunit;
 
 namespace App.Tests
 {
+    [Collection("app")]
     public class HomeTests
     {
         [Fact]

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace App.Tests
 {
+    [Collection("app")]
     public class SheetTests
     {
         static string Questions(Device phone) =>

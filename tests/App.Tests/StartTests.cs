@@ -3,6 +3,7 @@ using Xunit;
 
 namespace App.Tests
 {
+    [Collection("app")]
     public class StartTests
     {
         [Fact]
