@@ -121,7 +121,7 @@ namespace App.Tests
                 Assert.Contains("#download \"Download\"", phone.Screen());
                 Assert.True(phone.Sees("#popup_text \"The download failed. Please try again.\""));
                 phone.RunFor(300);
-                Assert.False(File.Exists(Path.Combine(phone.StorageFolder, "external", "files", "GCamator", "gcam.apk")));
+                Assert.False(File.Exists(Apk(phone)));
             }
             finally
             {

@@ -31,10 +31,6 @@ namespace App.Tests
         public static T Find<T>(this Device device, int id) where T : View =>
             device.Loop.Call(() => ((SuperActivity)device.Activity).RootLayout.FindViewById<T>(id));
 
-        /// <summary>The number of the first screen line that holds text, for Tap("@K").</summary>
-        public static string Line(this Device device, string text) =>
-            "@" + (Array.FindIndex(device.Screen().Split('\n'), l => l.Contains(text)) + 1);
-
         public static void OpenList(this Device device)
         {
             Assert.True(device.RunUntil(() => device.Find<View>(Resource.Id.searchBar).Enabled));
@@ -50,11 +46,11 @@ namespace App.Tests
             device.Tap(card);
         }
 
-        /// <summary>The cover right under the open sheet.</summary>
+        /// <summary>The cover right under the open sheet: the screen line before it.</summary>
         public static void TapSheetCover(this Device device)
         {
-            var sheet = int.Parse(device.Line("#popup_sheet")[1..]);
-            device.Tap("@" + (sheet - 1));
+            var sheet = Array.FindIndex(device.Screen().Split('\n'), l => l.Contains("#popup_sheet"));
+            device.Tap("@" + sheet);
         }
 
         public static List<string> Requests(string model)

@@ -52,12 +52,11 @@ namespace StandIn
         /// <summary>0 when there is no such resource, as Resources.GetIdentifier answers.</summary>
         public static int Identifier(string name, string kind) => byName.GetValueOrDefault((kind, name));
 
-        public static string Value(int value, string kind)
-        {
-            if (!byValue.TryGetValue(value, out var r) || r.Kind != kind)
-                throw new KeyNotFoundException($"Resource ID #0x{value:x} is no {kind}");
-            return values[(kind, r.Name)];
-        }
+        static string NameOf(int value, string kind) =>
+            byValue.TryGetValue(value, out var r) && r.Kind == kind ? r.Name
+                : throw new KeyNotFoundException($"Resource ID #0x{value:x} is no {kind}");
+
+        public static string Value(int value, string kind) => values[(kind, NameOf(value, kind))];
 
         /// <summary>A "@kind/name" reference or a literal.</summary>
         public static string Text(string s) =>
@@ -77,12 +76,7 @@ namespace StandIn
             return (int)uint.Parse(hex.Length == 6 ? "FF" + hex : hex, NumberStyles.HexNumber);
         }
 
-        public static string LayoutFile(int value)
-        {
-            if (!byValue.TryGetValue(value, out var r) || r.Kind != "layout")
-                throw new KeyNotFoundException($"Resource ID #0x{value:x} is no layout");
-            return Path.Combine(Folder, "layout", r.Name + ".xml");
-        }
+        public static string LayoutFile(int value) => Path.Combine(Folder, "layout", NameOf(value, "layout") + ".xml");
 
         /// <summary>The view class a layout element names, by its last name segment, in the host or the app.</summary>
         public static Type ViewType(string elementName)
