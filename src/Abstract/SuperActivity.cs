@@ -87,11 +87,11 @@ namespace GCamator.Classes.Abstract
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
         {
-            // Result is true only when every permission is granted; an empty result counts as
-            // granted.
-            if (requestCode == PermissionRequestComponents.RequestCode)
+            // Result is true only when every permission is granted; an empty result, from an
+            // interrupted request, counts as refused. A result with no stored request is ignored.
+            if (requestCode == PermissionRequestComponents?.RequestCode)
             {
-                PermissionRequestComponents.RequestPermissionAwaiter.TrySetResult(grantResults.All(o => o == Android.Content.PM.Permission.Granted));
+                PermissionRequestComponents.RequestPermissionAwaiter.TrySetResult(grantResults.Length > 0 && grantResults.All(o => o == Android.Content.PM.Permission.Granted));
             }
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }

@@ -225,9 +225,9 @@ namespace GCamator.Classes.Controllers
 
             bool isPermissionGranted = await PermissionManager.RequestPermissionAsync(Android.Manifest.Permission.ReadExternalStorage, Android.Manifest.Permission.WriteExternalStorage);
 
-            // On refusal the model, the UI and the controller flag are all rolled back so the
-            // button returns to its start state.
-            if (!isPermissionGranted)
+            // On refusal, or when the user stopped during the wait, the model, the UI and the
+            // controller flag are all rolled back so the button returns to its start state.
+            if (!isPermissionGranted || !cam.IsDownloadStarted)
             {
                 cam.IsDownloadStarted = false;
                 ChangeDownloadProgressState(pd, db, cam);
@@ -345,9 +345,9 @@ namespace GCamator.Classes.Controllers
                 string appPackageName = Xamarin.Essentials.AppInfo.PackageName;
                 filesDir = appPackageName;
                 Android.Net.Uri m;
-                // From API 26 the file is shared through a FileProvider content URI; file URIs are
-                // used only on older versions.
-                if ((int)Build.VERSION.SdkInt >= 26)
+                // From API 24 the file is shared through a FileProvider content URI, since a file
+                // URI in an intent throws there; file URIs are used only on older versions.
+                if ((int)Build.VERSION.SdkInt >= 24)
                 {
                     // The authority is the package name plus ".fileprovider" and has to match the
                     // provider declared for the app.
@@ -405,6 +405,7 @@ namespace GCamator.Classes.Controllers
                 // fails before its size is known ends in the switch.
                 if (cam.SizeBytes < 1 && status != (int)DownloadStatus.Failed)
                 {
+                    cursor.Close();
                     await Task.Delay(1000);
                     continue;
                 }
@@ -413,12 +414,15 @@ namespace GCamator.Classes.Controllers
                 switch (status)
                 {
                     case (int)DownloadStatus.Failed:
+                        cursor.Close();
                         return false;
                     case (int)DownloadStatus.Successful:
+                        cursor.Close();
                         SetProgress(pd, 100);
                         return true;
                     default:
                         cam.DownloadedBytes = cursor.GetInt(downloadedBytesIndex);
+                        cursor.Close();
                         // Percentage is computed in long before dividing, so DownloadedBytes * 100
                         // cannot overflow int for files above about 21 MB; e.g. 50,000,000 bytes
                         // of 100,000,000 gives 50.

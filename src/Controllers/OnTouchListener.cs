@@ -53,7 +53,7 @@ namespace GCamator.Classes.Controllers
         /// </summary>
         public bool OnTouch(View v, MotionEvent e)
         {
-            if(e.Action == MotionEventActions.Up)
+            if(e.Action == MotionEventActions.Up || e.Action == MotionEventActions.Cancel)
             {
                 IsDragged = false;
                 return true;

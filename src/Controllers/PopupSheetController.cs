@@ -65,15 +65,15 @@ namespace GCamator.Classes.Controllers
             {
                 return _content;
             }
-            // Assigning null removes the current view; assigning a view adds it without removing
-            // any earlier one, so set null first when replacing content.
+            // Assigning null removes the current view, if any; assigning a view adds it without
+            // removing any earlier one, so set null first when replacing content.
             set
             {
                 if (value == null && _content != null)
                 {
                     contentSpace.RemoveView(_content);
                 }
-                else
+                else if (value != null)
                 {
                     contentSpace.AddView(value);
                 }
@@ -96,8 +96,8 @@ namespace GCamator.Classes.Controllers
 
         /// <summary>
         /// Builds the sheet and its cover once, puts them on parent when they are not there yet,
-        /// and sets the content. viewArea, the part of the sheet shown when open, is more than half
-        /// the screen, so a short drag snaps back.
+        /// and sets the content. viewArea, the part of the sheet shown when open, is three quarters
+        /// of the screen.
         /// </summary>
         public void Init(RelativeLayout parent, View content)
         {
@@ -132,11 +132,11 @@ namespace GCamator.Classes.Controllers
 
         /// <summary>
         /// Closes when dragged past half of the travel span, otherwise snaps back open. Example:
-        /// 2000 px screen, 800 px viewArea gives 1000 + 1200 = 2200, threshold 1100.
+        /// 2000 px screen, 800 px viewArea gives 2000 + 1200 = 3200, threshold 1600.
         /// </summary>
         private void TouchListener_TouchReleased()
         {
-            var height = metrics.HeightPixels / 2 + (metrics.HeightPixels - viewArea);
+            var height = metrics.HeightPixels + (metrics.HeightPixels - viewArea);
             if (pView.TranslationY >= height / 2)
                 Close();
             else
@@ -185,7 +185,7 @@ namespace GCamator.Classes.Controllers
 
         /// <summary>
         /// Views are hidden only after the 300 ms animation, matching the animation duration; a
-        /// Show during that wait is overridden when the delay ends.
+        /// Show during that wait keeps them shown.
         /// </summary>
         public async void Close()
         {
@@ -193,6 +193,8 @@ namespace GCamator.Classes.Controllers
             pView.Animate().TranslationY(metrics.HeightPixels).SetDuration(300).Start();
             frameLayout.Animate().Alpha(0).SetDuration(300).Start();
             await Task.Delay(300);
+            if (IsShown)
+                return;
             pView.Visibility = ViewStates.Gone;
             frameLayout.Visibility = ViewStates.Gone;
         }

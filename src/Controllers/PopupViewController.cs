@@ -180,18 +180,19 @@ namespace GCamator.Classes.Controllers
             IsPopupShown = true;
             if (view.Parent != null)
             {
-                (view.Parent.Parent as ViewGroup).RemoveView(view.Parent as View);
-                (frameCover.Parent.Parent as ViewGroup).RemoveView(frameCover.Parent as View);
+                (view.Parent as ViewGroup).RemoveView(view);
+                (frameCover.Parent as ViewGroup).RemoveView(frameCover);
             }
-            // The cover is added after the popup, so it is drawn above it.
-            parentView.AddView(view, pars);
+            // The cover is added before the popup, so the popup is drawn above it.
             parentView.AddView(frameCover);
+            parentView.AddView(view, pars);
             frameCover.Animate().Alpha(0.9f).SetDuration(200).Start();
             view.Animate().ScaleX(1).ScaleY(1).Alpha(1).SetDuration(200).Start();
         }
 
         /// <summary>
-        /// Views are removed only after the 200 ms animation, then OnClosePopup runs.
+        /// Views are removed only after the 200 ms animation, then OnClosePopup runs; a PopUp
+        /// during that wait keeps them.
         /// </summary>
         public async Task ClosePopup()
         {
@@ -199,6 +200,8 @@ namespace GCamator.Classes.Controllers
             frameCover.Animate().Alpha(0).SetDuration(200).Start();
             view.Animate().ScaleY(0).ScaleX(0).Alpha(0).SetDuration(200).Start();
             await Task.Delay(200);
+            if (IsPopupShown)
+                return;
             parentView.RemoveView(view);
             parentView.RemoveView(frameCover);
             OnClosePopup?.Invoke();

@@ -124,5 +124,6 @@ namespace Android.Database
         bool MoveToFirst();
         int GetColumnIndex(string columnName);
         int GetInt(int columnIndex);
+        void Close();
     }
 }

@@ -67,6 +67,7 @@ namespace Android.App
         static readonly HttpClient http = new();
         readonly Dictionary<long, Job> jobs = new();
         long lastId;
+        internal int OpenCursors;
 
         class Job
         {
@@ -124,8 +125,9 @@ namespace Android.App
 
         public ICursor InvokeQuery(Query query)
         {
+            OpenCursors++;
             lock (jobs)
-                return new Rows(query.Ids.Where(jobs.ContainsKey).Select(id => jobs[id]).Select(j => new Dictionary<string, long>
+                return new Rows(this, query.Ids.Where(jobs.ContainsKey).Select(id => jobs[id]).Select(j => new Dictionary<string, long>
                 {
                     ["bytes_so_far"] = j.Done, ["total_size"] = j.Total, ["status"] = (long)j.Status,
                 }).ToList());
@@ -146,13 +148,22 @@ namespace Android.App
 
         class Rows : ICursor
         {
+            readonly DownloadManager manager;
             readonly List<Dictionary<string, long>> rows;
             readonly List<string> columns = new() { "bytes_so_far", "total_size", "status" };
             int position = -1;
-            public Rows(List<Dictionary<string, long>> rows) { this.rows = rows; }
+            bool closed;
+            public Rows(DownloadManager manager, List<Dictionary<string, long>> rows) { this.manager = manager; this.rows = rows; }
             public bool MoveToFirst() => (position = 0) < rows.Count;
             public int GetColumnIndex(string columnName) => columns.IndexOf(columnName);
-            public int GetInt(int columnIndex) => (int)rows[position][columns[columnIndex]];
+            public int GetInt(int columnIndex) => closed ? throw new InvalidOperationException("the cursor is closed") : (int)rows[position][columns[columnIndex]];
+
+            public void Close()
+            {
+                if (!closed)
+                    manager.OpenCursors--;
+                closed = true;
+            }
         }
 
         public class Request

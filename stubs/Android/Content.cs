@@ -37,7 +37,13 @@ namespace Android.Content
         public Permission CheckSelfPermission(string permission) =>
             Device.Current.Granted.Contains(permission) ? Permission.Granted : Permission.Denied;
 
-        public void StartActivity(Intent intent) => Device.Current.Write("intent: " + intent);
+        /// <summary>From API 24, as on a phone, a file:// URI handed out in an intent throws.</summary>
+        public void StartActivity(Intent intent)
+        {
+            if (Device.Current.SdkLevel >= 24 && intent.Data?.ToString().StartsWith("file://") == true)
+                throw new InvalidOperationException(intent.Data + " exposed beyond app through Intent.getData()");
+            Device.Current.Write("intent: " + intent);
+        }
     }
 
     [Flags]

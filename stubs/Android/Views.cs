@@ -33,6 +33,8 @@ namespace Android.Views
         public View(Context context) { Context = context; }
         public View(Context context, IAttributeSet attrs) : this(context) { }
 
+        internal bool Clickable => Click != null;
+
         public bool PerformClick()
         {
             Click?.Invoke(this, EventArgs.Empty);
@@ -106,7 +108,7 @@ namespace Android.Views
         }
     }
 
-    public enum MotionEventActions { Down = 0, Up = 1, Move = 2 }
+    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
 
     public class MotionEvent
     {

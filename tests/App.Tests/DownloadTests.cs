@@ -25,7 +25,8 @@ namespace App.Tests
         [Fact]
         public async Task Allowed_StopTextAndBar_SuccessPopup_InstallStartsTheInstaller_SecondTimeAsksNoMore()
         {
-            using var phone = Phone.Start();
+            // Android 7.0, the first level where a file URI in an intent throws.
+            using var phone = Phone.Start(d => d.SdkLevel = 24);
             StartOwnDownload(phone);
             Assert.Contains("interstitial shown", phone.Log);
             Assert.Contains("#DownloadButton \"Stop\"", phone.Screen());
@@ -36,6 +37,7 @@ namespace App.Tests
             Assert.True(phone.Sees("#popup_title \"Success\""));
             Assert.Contains("#DownloadButton \"Download\"", phone.Screen());
             Assert.DoesNotContain("#downloadProgress", phone.Screen());
+            Assert.Equal(0, phone.OpenCursors);
             var served = await new HttpClient().GetByteArrayAsync(Const.GetDownloadUrl(3));
             Assert.Equal(served, File.ReadAllBytes(Apk(phone)));
 
@@ -53,7 +55,7 @@ namespace App.Tests
         }
 
         [Fact]
-        public void Denied_RollsTheButtonAndBarBack_AndFetchesNothing()
+        public void DeniedOrStoppedDuringTheQuestion_RollsTheButtonAndBarBack_AndFetchesNothing()
         {
             using var phone = Phone.Start();
             StartOwnDownload(phone);
@@ -63,6 +65,15 @@ namespace App.Tests
             Assert.True(phone.Sees("#DownloadButton \"Download\""));
             Assert.DoesNotContain("#downloadProgress", phone.Screen());
             phone.RunFor(1500);
+            Assert.False(File.Exists(Apk(phone)));
+            Assert.DoesNotContain("#popup_title", phone.Screen());
+
+            phone.Tap("DownloadButton");
+            phone.Tap("DownloadButton");
+            Assert.True(phone.RunUntil(() => phone.Log.Count(l => l.StartsWith("permission question")) == 2));
+            phone.AnswerPermissions(true);
+            phone.RunFor(1500);
+            Assert.Contains("#DownloadButton \"Download\"", phone.Screen());
             Assert.False(File.Exists(Apk(phone)));
             Assert.DoesNotContain("#popup_title", phone.Screen());
         }
@@ -83,6 +94,17 @@ namespace App.Tests
             Assert.True(phone.Sees("#popup_text \"The download failed. Please try again.\""));
             Assert.Contains("#download \"Download\"", phone.Screen());
             Assert.DoesNotContain("#download_progress", phone.Screen());
+
+            // The internet popup opens while the failure popup is still closing.
+            phone.Loop.Send(() =>
+            {
+                phone.TapPopupCover();
+                phone.SetNetwork(false);
+            });
+            phone.RunFor(400);
+            Assert.Contains("#popup_title \"No internet\"", phone.Screen());
+            Assert.DoesNotContain(phone.Log, l => l.StartsWith("crash"));
+            Assert.False(phone.Ended);
         }
 
         /// <summary>
@@ -122,6 +144,7 @@ namespace App.Tests
                 Assert.True(phone.Sees("#popup_text \"The download failed. Please try again.\""));
                 phone.RunFor(300);
                 Assert.False(File.Exists(Apk(phone)));
+                Assert.Equal(0, phone.OpenCursors);
             }
             finally
             {

@@ -53,6 +53,17 @@ namespace App.Tests
             device.Tap("@" + sheet);
         }
 
+        /// <summary>Waits out the sheet's close: until then its cover takes every touch.</summary>
+        public static void WaitSheetClosed(this Device device) =>
+            Assert.True(device.RunUntil(() => device.Find<View>(Resource.Id.popup_sheet).Visibility == ViewStates.Gone));
+
+        /// <summary>The cover right under the open popup: the screen line before the popup's card.</summary>
+        public static void TapPopupCover(this Device device)
+        {
+            var title = Array.FindIndex(device.Screen().Split('\n'), l => l.Contains("#popup_title"));
+            device.Tap("@" + (title - 2));
+        }
+
         public static List<string> Requests(string model)
         {
             using var connection = new NpgsqlConnection(Const.ConnectionString);

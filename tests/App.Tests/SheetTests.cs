@@ -22,7 +22,7 @@ namespace App.Tests
             Assert.Equal("1,2,3,4,5,6", Questions(phone));
 
             phone.TapSheetCover();
-            Assert.True(phone.RunUntil(() => !phone.Screen().Contains("#popup_sheet")));
+            phone.WaitSheetClosed();
             phone.Tap("faq_card");
             Assert.Equal("1,2,3,4,5,6", Questions(phone));
             phone.Back();
@@ -33,20 +33,24 @@ namespace App.Tests
         {
             using var phone = Phone.Start();
             phone.OpenSheet("faq_card");
+            phone.TapSheetCover();
+            phone.WaitSheetClosed();
             phone.Tap("about_card");
             var screen = phone.Screen();
             Assert.Contains("#sheet_title \"About\"", screen);
             Assert.Contains("GCamator finds the gcam made for your phone", screen);
             Assert.DoesNotContain("#faq_question", screen);
 
+            phone.TapSheetCover();
+            phone.WaitSheetClosed();
             phone.Tap("faq_card");
             Assert.DoesNotContain("GCamator finds the gcam", phone.Screen());
             phone.Back();
         }
 
         /// <summary>
-        /// On a 2160 px screen the open sheet stands at 540 and a release past 810 closes it; the
-        /// cover fades from 0.85 along the way down.
+        /// On a 2160 px screen the open sheet stands at 540 and a release past 1350, half its travel,
+        /// closes it; the cover fades from 0.85 along the way down.
         /// </summary>
         [Fact]
         public void Sheet_DragPastHalfItsTravelCloses_AShortOneSnapsBack_TheCoverFadesAlong_BackAndCoverClose()
@@ -65,19 +69,20 @@ namespace App.Tests
             Assert.Equal(945, sheet.TranslationY);
             Assert.Equal(0.85f * 0.75f, phone.Loop.Call(() => CoverAlpha(phone)), 0.0001f);
             phone.Loop.Send(() => phone.Find<View>(Resource.Id.sheet_dragger).DispatchTouchEvent(MotionEvent.Obtain(0, 2, MotionEventActions.Up, 0, 1405, 0)));
-            Assert.DoesNotContain("#popup_sheet", phone.Screen());
+            Assert.Equal(540, sheet.TranslationY);
 
-            phone.Tap("faq_card");
-            phone.Drag("sheet_dragger", 260);
+            phone.Drag("sheet_dragger", 800);
             Assert.Equal(540, sheet.TranslationY);
             Assert.Contains("#popup_sheet", phone.Screen());
-            phone.Drag("sheet_dragger", 280);
+            phone.Drag("sheet_dragger", 820);
             Assert.DoesNotContain("#popup_sheet", phone.Screen());
+            phone.WaitSheetClosed();
 
             phone.Tap("faq_card");
             phone.Back();
             Assert.DoesNotContain("#popup_sheet", phone.Screen());
             Assert.False(phone.Ended);
+            phone.WaitSheetClosed();
 
             phone.Tap("faq_card");
             phone.TapSheetCover();
@@ -107,8 +112,7 @@ namespace App.Tests
                 Assert.DoesNotContain("#popup_title", phone.Screen());
                 phone.SetNetwork(false);
                 Assert.True(phone.Sees("#popup_title \"No internet\""));
-                var lines = phone.Screen().TrimEnd().Split('\n');
-                phone.Tap("@" + lines.Length);
+                phone.TapPopupCover();
                 Assert.True(phone.RunUntil(() => phone.Ended));
             }
         }

@@ -36,6 +36,8 @@ namespace StandIn
         public event Action<string> OnEnded;
 
         internal readonly DownloadManager Downloads = new();
+        /// <summary>Download cursors the app has not closed.</summary>
+        public int OpenCursors => Downloads.OpenCursors;
         internal readonly MTAdmob Admob = new();
         internal EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
 
@@ -97,10 +99,10 @@ namespace StandIn
             return true;
         }
 
-        /// <summary>Clicks the n-th touchable view whose id name, text or string Tag is what, or @K, line K of the last Screen().</summary>
+        /// <summary>Clicks the n-th touchable view whose id name, text or string Tag is what, or @K, line K of the last Screen(), or what covers it.</summary>
         public void Tap(string what, int n = 0) => Loop.Send(() =>
         {
-            var view = Find(what, n);
+            var view = Top(Find(what, n));
             if (!view.Enabled)
                 throw new InvalidOperationException(what + " is not enabled");
             view.PerformClick();
@@ -194,6 +196,22 @@ namespace StandIn
 
         IEnumerable<View> Touchable(View view) =>
             Shown(view, true) ? Children(view).SelectMany(Touchable).Prepend(view) : Enumerable.Empty<View>();
+
+        /// <summary>
+        /// What a touch on the view reaches: the last view drawn after it or after a parent of it that
+        /// fills its own parent, unmoved, and takes clicks. No layout is done, so no other view is known
+        /// to cover it.
+        /// </summary>
+        View Top(View view)
+        {
+            var top = view;
+            for (var v = view; v.Parent is ViewGroup g; v = g)
+                top = g.Children.SkipWhile(c => c != v).Skip(1).LastOrDefault(Covers) ?? top;
+            return top;
+        }
+
+        bool Covers(View v) => Shown(v, true) && v.Clickable && v.TranslationX == 0 && v.TranslationY == 0
+            && v.LayoutParameters is { Width: ViewGroup.LayoutParams.MatchParent, Height: ViewGroup.LayoutParams.MatchParent };
 
         View Find(string what, int n)
         {
