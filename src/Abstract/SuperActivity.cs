@@ -72,11 +72,11 @@ namespace GCamator.Classes.Abstract
         /// Only one request is tracked; a new call replaces the stored awaiter, so an earlier
         /// request's result is never delivered.
         /// </summary>
-        public TaskCompletionSource<bool> GetPermissionRequestAwaiter(string[] pers)
+        public TaskCompletionSource<bool> GetPermissionRequestAwaiter(string[] permissions)
         {
             var r = new Random();
             var request = r.Next(0, 1000);
-            RequestPermissions(pers, request);
+            RequestPermissions(permissions, request);
             PermissionRequestComponents = new PermissionRequestComponents()
             {
                 RequestCode = request,

@@ -10,9 +10,9 @@ namespace GCamator.Classes.Abstract
         /// <summary>
         /// The listener receives this activity for initialization callbacks.
         /// </summary>
-        public void InitializeYouTubePlayerView(YouTubePlayerView p1)
+        public void InitializeYouTubePlayerView(YouTubePlayerView playerView)
         {
-            p1.Initialize("YOUR_YOUTUBE_API_KEY", new YoutubeInitializationListener(this));
+            playerView.Initialize("YOUR_YOUTUBE_API_KEY", new YoutubeInitializationListener(this));
         }
     }
 }

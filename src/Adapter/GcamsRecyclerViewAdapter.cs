@@ -113,12 +113,12 @@ namespace GCamator.Classes.Adapter
             {
                 // The expanded flag lives on the item, so it survives holder recycling.
                 gItem.IsExpanded = !gItem.IsExpanded;
-                gvc.ToogleGcamView(expandButton, expandedView, gItem.IsExpanded, true);
+                gvc.ToggleGcamView(expandButton, expandedView, gItem.IsExpanded, true);
             }
 
             void DownloadButton_Click(object sender, EventArgs e)
             {
-                gvc.ToogleDownload(downloadProgress, downloadButton, true, gItem);
+                gvc.ToggleDownload(downloadProgress, downloadButton, true, gItem);
             }
 
             /// <summary>
@@ -140,7 +140,7 @@ namespace GCamator.Classes.Adapter
 
             private void InitializeExpanding(Gcam gItem)
             {
-                gvc.ToogleGcamView(expandButton, expandedView, gItem.IsExpanded);
+                gvc.ToggleGcamView(expandButton, expandedView, gItem.IsExpanded);
             }
         }
         class GcamsSectionViewHolder : SuperViewHolder

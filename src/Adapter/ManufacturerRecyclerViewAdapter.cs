@@ -20,11 +20,11 @@ namespace GCamator.Classes.Adapter
         /// </summary>
         public static RecyclerView gcams;
 
-        public ManufacturerRecyclerViewAdapter(Context context, IOrderedEnumerable<IGrouping<string, Gcam>> gcams, RecyclerView gcams1)
+        public ManufacturerRecyclerViewAdapter(Context context, IOrderedEnumerable<IGrouping<string, Gcam>> sortedGcams, RecyclerView gcams)
         {
             Context = context;
-            mans = gcams;
-            ManufacturerRecyclerViewAdapter.gcams = gcams1;
+            mans = sortedGcams;
+            ManufacturerRecyclerViewAdapter.gcams = gcams;
         }
 
         /// <summary>
@@ -47,20 +47,20 @@ namespace GCamator.Classes.Adapter
     }
     class ManufacturerViewHolder : RecyclerView.ViewHolder
     {
-        TextView manufactuerer;
+        TextView manufacturer;
         public ManufacturerViewHolder(TextView item) : base(item)
         {
-            manufactuerer = item;
-            manufactuerer.Click += Manufactuerer_Click;
+            manufacturer = item;
+            manufacturer.Click += Manufacturer_Click;
         }
 
         /// <summary>
         /// Scrolls the app list to the header whose name matches the tapped text.
         /// </summary>
-        private void Manufactuerer_Click(object sender, System.EventArgs e)
+        private void Manufacturer_Click(object sender, System.EventArgs e)
         {
             var adapter = ManufacturerRecyclerViewAdapter.gcams.GetAdapter() as GcamsRecyclerViewAdapter;
-            var ls = new SuperScroller(manufactuerer.Context);
+            var scroller = new SuperScroller(manufacturer.Context);
             var tv = sender as TextView;
             var header = GetRequestedHeader(adapter, tv.Text);
             // The header may be missing from a search-filtered list, so the full list is restored
@@ -71,8 +71,8 @@ namespace GCamator.Classes.Adapter
                 header = GetRequestedHeader(adapter, tv.Text);
             }
             // If the header is still absent, IndexOf gives -1 as the scroll target.
-            ls.TargetPosition = adapter.gcamHeaderComboList.IndexOf(header);
-            ManufacturerRecyclerViewAdapter.gcams.GetLayoutManager().StartSmoothScroll(ls);
+            scroller.TargetPosition = adapter.gcamHeaderComboList.IndexOf(header);
+            ManufacturerRecyclerViewAdapter.gcams.GetLayoutManager().StartSmoothScroll(scroller);
         }
 
         private IGcamListItem GetRequestedHeader(GcamsRecyclerViewAdapter adapter, string text)
@@ -83,8 +83,8 @@ namespace GCamator.Classes.Adapter
 
         public void Bind(string val)
         {
-            manufactuerer.Text = val;
-            manufactuerer.Tag = val;
+            manufacturer.Text = val;
+            manufacturer.Tag = val;
         }
     }
 }

@@ -135,31 +135,31 @@ namespace GCamator.Classes.Controllers
             targetRecyclerView = v;
         }
 
-        public void ToogleGcamView(ImageView eb, RelativeLayout ev, bool v)
+        public void ToggleGcamView(ImageView eb, RelativeLayout ev, bool expanded)
         {
-            ToogleGcamView(eb, ev, v, false);
+            ToggleGcamView(eb, ev, expanded, false);
         }
         /// <summary>
         /// Sets the backing field directly instead of the property, because the property setter
         /// would run the animation a second time.
         /// </summary>
-        public void ToogleGcamView(ImageView eb, RelativeLayout ev, bool v, bool v1)
+        public void ToggleGcamView(ImageView eb, RelativeLayout ev, bool expanded, bool stopScroll)
         {
             //if view state is not changed then no need to animate again
-            if (v == IsGcamViewExpanded)
+            if (expanded == IsGcamViewExpanded)
                 return;
 
-            //if visibility variable changed it will toogle visibility
-            if (v)
-                ExpandGcamView(eb, ev, v1);
+            //if visibility variable changed it will toggle visibility
+            if (expanded)
+                ExpandGcamView(eb, ev, stopScroll);
             else
-                CollapseGcamView(eb, ev, v1);
+                CollapseGcamView(eb, ev, stopScroll);
 
-            isGcamViewExpanded = v;
+            isGcamViewExpanded = expanded;
         }
-        public void ToogleGcamView(bool v)
+        public void ToggleGcamView(bool expanded)
         {
-            ToogleGcamView(ExpandButton, ExpandedView, v);
+            ToggleGcamView(ExpandButton, ExpandedView, expanded);
         }
 
         async void CollapseGcamView(ImageView eb, RelativeLayout ev, bool stopScroll)
@@ -198,9 +198,9 @@ namespace GCamator.Classes.Controllers
         }
 
         void DownloadButton_Click(object sender, EventArgs e)
-            => ToogleDownload();
+            => ToggleDownload();
 
-        public void ToogleDownload(ProgressBar pb, TextView db, bool ids, Gcam cam)
+        public void ToggleDownload(ProgressBar pb, TextView db, bool ids, Gcam cam)
         {
             if (cam.IsDownloadStarted)
                 StopDownload(pb, db, cam);
@@ -208,8 +208,8 @@ namespace GCamator.Classes.Controllers
                 StartDownload(pb, db, ids, cam);
         }
 
-        void ToogleDownload()
-            => ToogleDownload(DownloadProgress, DownloadButton, IsDownloadStarted, gcam);
+        void ToggleDownload()
+            => ToggleDownload(DownloadProgress, DownloadButton, IsDownloadStarted, gcam);
 
         /// <summary>
         /// The model is marked started and the UI switched before the permission prompt, so a
@@ -442,11 +442,11 @@ namespace GCamator.Classes.Controllers
         /// Callers run on async continuations, so the update is posted to the UI thread; Context
         /// has to be an Activity.
         /// </summary>
-        private void SetProgress(ProgressBar DownloadProgress, int percentage)
+        private void SetProgress(ProgressBar DownloadProgress, int progress)
         {
             (Context as Activity).RunOnUiThread(() =>
             {
-                DownloadProgress.Progress = percentage;
+                DownloadProgress.Progress = progress;
             });
         }
 

@@ -444,12 +444,12 @@ namespace GCamator.Classes.Controllers
 
             // Indexing [0] throws if the device reports no cameras.
             string id = manager.GetCameraIdList()[0];
-            CameraCharacteristics charachteristics = manager.GetCameraCharacteristics(id);
+            CameraCharacteristics characteristics = manager.GetCameraCharacteristics(id);
 
             // Hardware level 1 (FULL) and 3 (LEVEL_3) count as Camera2 support. LEGACY (2),
             // LIMITED (0) and EXTERNAL (4) do not. Only the first camera id in the list is
             // checked.
-            int hardwareLevel = (int)charachteristics.Get(CameraCharacteristics.InfoSupportedHardwareLevel);
+            int hardwareLevel = (int)characteristics.Get(CameraCharacteristics.InfoSupportedHardwareLevel);
 
             bool isCamera2Supported = hardwareLevel == 3 || hardwareLevel == 1;
 
@@ -486,7 +486,7 @@ namespace GCamator.Classes.Controllers
             if (ytPlayer == null)
             {
                 c2aView = LayoutInflater.FromContext(Context).Inflate(Resource.Layout.youtubeToc2a, homeContent, false);
-                c2aView.FindViewById<ImageView>(Resource.Id.toc2aFrameToggleButton).Click += MainEventController_Click;
+                c2aView.FindViewById<ImageView>(Resource.Id.toc2aFrameToggleButton).Click += ToggleButton_Click;
 
                 ytPlayer = c2aView.FindViewById<YouTubePlayerView>(Resource.Id.youtubeView_Study);
                 (Context as SuperActivity).InitializeYouTubePlayerView(ytPlayer);
@@ -502,7 +502,7 @@ namespace GCamator.Classes.Controllers
             }
         }
 
-        private void MainEventController_Click(object sender, EventArgs e)
+        private void ToggleButton_Click(object sender, EventArgs e)
         {
             ImageView toggleButton = sender as ImageView;
 
