@@ -74,8 +74,7 @@ namespace GCamator.Classes.Abstract
         /// </summary>
         public TaskCompletionSource<bool> GetPermissionRequestAwaiter(string[] permissions)
         {
-            var r = new Random();
-            var request = r.Next(0, 1000);
+            var request = new Random().Next(0, 1000);
             RequestPermissions(permissions, request);
             PermissionRequestComponents = new PermissionRequestComponents()
             {

@@ -33,16 +33,11 @@ namespace GCamator.Classes.Adapter
             RecyclerView = rv;
         }
 
-        /// <summary>
-        /// Counted through LINQ, which uses the list's own count.
-        /// </summary>
-        public override int ItemCount => (gcamHeaderComboList as IEnumerable<IGcamListItem>).Count();
+        public override int ItemCount => gcamHeaderComboList.Count;
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
-            IGcamListItem item = gcamHeaderComboList[position];
-            var VH = holder as SuperViewHolder;
-            VH.Bind(item);
+            (holder as SuperViewHolder).Bind(gcamHeaderComboList[position]);
         }
 
         public override int GetItemViewType(int position)

@@ -40,9 +40,8 @@ namespace GCamator.Classes.Adapter
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var view = LayoutInflater.FromContext(Context).Inflate(Resource.Layout.manufacturer_list_item, parent, false);
-            var viewT = (TextView)view;
 
-            return new ManufacturerViewHolder(viewT);
+            return new ManufacturerViewHolder((TextView)view);
         }
     }
     class ManufacturerViewHolder : RecyclerView.ViewHolder

@@ -250,7 +250,6 @@ namespace GCamator.Classes.Controllers
                                     destination,
                                     downloadFileDestination.Name
                                 );
-            var uri = Uri.FromFile(downloadFileDestination);
             // The id is stored on the model as well as the controller, because polling and
             // StopDownload read it from the model.
             DownloadId = dManager.Enqueue(request);
@@ -264,8 +263,7 @@ namespace GCamator.Classes.Controllers
         {
             // True only when DownloadManager reports Successful; a stop by the user also ends here
             // as false.
-            bool y = await StartUpdatingProgress(pd, cam);
-            if (y)
+            if (await StartUpdatingProgress(pd, cam))
             {
                 OnDownloadSuccess(fullPath, pd, cam, db);
             }
@@ -311,7 +309,7 @@ namespace GCamator.Classes.Controllers
 
         private void CreateInstallButton(string fullPath, PopupViewController pvc)
         {
-            Button b1 = pvc.AddRightSideButton(Context.GetString(Resource.String.install), async (sender, e) =>
+            pvc.AddRightSideButton(Context.GetString(Resource.String.install), async (sender, e) =>
             {
                 // The popup is closed before the installer starts.
                 await pvc.ClosePopup();
@@ -322,8 +320,7 @@ namespace GCamator.Classes.Controllers
 
         private void CreateCancelButton(PopupViewController pvc)
         {
-            var CancelString = Context.GetString(Resource.String.cancel);
-            Button b2 = pvc.AddLeftSideButton(CancelString, async (sender, e) =>
+            pvc.AddLeftSideButton(Context.GetString(Resource.String.cancel), async (sender, e) =>
             {
                 await pvc.ClosePopup();
             }
@@ -332,7 +329,6 @@ namespace GCamator.Classes.Controllers
 
         private void OpenDownloadedApk(string fullPath)
         {
-            string result = string.Empty;
             try
             {
                 string filesDir = Context.FilesDir.AbsolutePath;
@@ -343,22 +339,21 @@ namespace GCamator.Classes.Controllers
                 string apkFileName = Path.Combine(externalFilesDir, fullPath.Split('/', StringSplitOptions.None).Last());
                 File file = new File(apkFileName);
                 string appPackageName = Xamarin.Essentials.AppInfo.PackageName;
-                filesDir = appPackageName;
-                Android.Net.Uri m;
+                Uri apkUri;
                 // From API 24 the file is shared through a FileProvider content URI, since a file
                 // URI in an intent throws there; file URIs are used only on older versions.
                 if ((int)Build.VERSION.SdkInt >= 24)
                 {
                     // The authority is the package name plus ".fileprovider" and has to match the
                     // provider declared for the app.
-                    m = FileProvider.GetUriForFile(Context, appPackageName + ".fileprovider", file);
+                    apkUri = FileProvider.GetUriForFile(Context, appPackageName + ".fileprovider", file);
                 }
                 else
                 {
-                    m = Uri.FromFile(file);
+                    apkUri = Uri.FromFile(file);
                 }
                 Intent intent = new Intent(Intent.ActionInstallPackage);
-                intent.SetDataAndType(m, "application/vnd.android.package-archive");
+                intent.SetDataAndType(apkUri, "application/vnd.android.package-archive");
                 // NewTask is needed because the Context here may not be an Activity;
                 // GrantReadUriPermission lets the installer read the content URI.
                 intent.AddFlags(ActivityFlags.NewTask);

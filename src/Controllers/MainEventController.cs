@@ -543,8 +543,7 @@ namespace GCamator.Classes.Controllers
         {
             // ResetSearchBar clears the text, and that also raises this handler, so clearing the
             // bar rebuilds the unfiltered list.
-            string value = (sender as EditText).Text;
-            string userInput = value.ToLower();
+            string userInput = (sender as EditText).Text.ToLower();
 
             // Rebuilds the whole grouped list from gcamsFromDb on every keystroke and swaps in a
             // new adapter. Matching is a case-insensitive substring test on manufacturer or model.
