@@ -342,7 +342,7 @@ namespace GCamator.Classes.Controllers
                 Uri apkUri;
                 // From API 24 the file is shared through a FileProvider content URI, since a file
                 // URI in an intent throws there; file URIs are used only on older versions.
-                if ((int)Build.VERSION.SdkInt >= 24)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
                 {
                     // The authority is the package name plus ".fileprovider" and has to match the
                     // provider declared for the app.

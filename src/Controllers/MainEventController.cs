@@ -397,12 +397,12 @@ namespace GCamator.Classes.Controllers
 
         private void InitViewPars()
         {
-            manufacturers.SetLayoutManager(new SuperLinearLayoutManager(Context, 0, false));
+            manufacturers.SetLayoutManager(new SuperLinearLayoutManager(Context, LinearLayoutManager.Horizontal, false));
             // The manufacturer strip starts 150 dp above its place, converted to pixels with the
             // display density. InitGcamList slides it down to 0.
             manufacturers.TranslationY = (int)(-(150 * Const.DisplayDensity));
 
-            gcams.SetLayoutManager(new SuperLinearLayoutManager(Context, 1, false));
+            gcams.SetLayoutManager(new SuperLinearLayoutManager(Context, LinearLayoutManager.Vertical, false));
 
             gcamNotFoundView.Alpha = 0;
 
@@ -451,7 +451,7 @@ namespace GCamator.Classes.Controllers
             // checked.
             int hardwareLevel = (int)characteristics.Get(CameraCharacteristics.InfoSupportedHardwareLevel);
 
-            bool isCamera2Supported = hardwareLevel == 3 || hardwareLevel == 1;
+            bool isCamera2Supported = hardwareLevel == (int)InfoSupportedHardwareLevel.Level3 || hardwareLevel == (int)InfoSupportedHardwareLevel.Full;
 
             string fullText = Context.GetString(isCamera2Supported ? Resource.String.studyyes_thats_great : Resource.String.studyno_sadly_not);
             string part = Context.GetString(isCamera2Supported ? Resource.String.studyyes_thats_great_part : Resource.String.studyno_sadly_not_part);
@@ -622,7 +622,7 @@ namespace GCamator.Classes.Controllers
             if (pscContent == null)
                 pscContent = (RecyclerView)LayoutInflater.FromContext(Context).Inflate(Resource.Layout.faq_content, null, false);
 
-            pscContent.SetLayoutManager(new SuperLinearLayoutManager(Context, 1, false));
+            pscContent.SetLayoutManager(new SuperLinearLayoutManager(Context, LinearLayoutManager.Vertical, false));
 
             IList<Faq> dataSource = GetFaqData();
 
@@ -803,9 +803,9 @@ namespace GCamator.Classes.Controllers
                 if (oldView != null)
                     contentView.RemoveView(oldView);
 
-                // A LayoutParams of -1, -1 is MATCH_PARENT in both directions, so the cover
-                // catches every tap outside the drawer and closes it.
-                contentView.AddView(coverFrame, new RelativeLayout.LayoutParams(-1, -1));
+                // The cover matches its parent in both directions, so it catches every tap
+                // outside the drawer and closes it.
+                contentView.AddView(coverFrame, new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
 
                 return;
             }

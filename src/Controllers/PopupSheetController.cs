@@ -123,7 +123,7 @@ namespace GCamator.Classes.Controllers
 
             this.parent = parent;
             if (frameLayout.Parent == null)
-                parent.AddView(frameLayout, new RelativeLayout.LayoutParams(-1, -1));
+                parent.AddView(frameLayout, new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
             if (pView.Parent == null)
                 parent.AddView(pView);
 

@@ -19,7 +19,7 @@ namespace Android.OS
 {
     public class Bundle { }
 
-    public enum BuildVersionCodes { O = 26, R = 30 }
+    public enum BuildVersionCodes { N = 24 }
 
     public static class Build
     {
@@ -115,6 +115,8 @@ namespace Android.Hardware.Camera2
         public const string InfoSupportedHardwareLevel = "android.info.supportedHardwareLevel";
         public object Get(string key) => key == InfoSupportedHardwareLevel ? Device.Current.CameraLevel : null;
     }
+
+    public enum InfoSupportedHardwareLevel { Full = 1, Level3 = 3 }
 }
 
 namespace Android.Database

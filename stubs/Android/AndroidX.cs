@@ -104,10 +104,11 @@ namespace AndroidX.RecyclerView.Widget
 
     public class LinearLayoutManager : RecyclerView.LayoutManager
     {
+        public const int Horizontal = 0, Vertical = 1;
         public int Orientation { get; }
         public LinearLayoutManager(Context context, int orientation, bool reverseLayout) { Orientation = orientation; }
-        public virtual bool CanScrollHorizontally() => Orientation == 0;
-        public virtual bool CanScrollVertically() => Orientation == 1;
+        public virtual bool CanScrollHorizontally() => Orientation == Horizontal;
+        public virtual bool CanScrollVertically() => Orientation == Vertical;
     }
 
     public class LinearSmoothScroller : RecyclerView.SmoothScroller
