@@ -105,7 +105,7 @@ namespace GCamator.Classes.Controllers
             view.Click += handler;
         }
 
-        public void SetValues(ImageView ManufacturerLogo, TextView ModelName, TextView AppVersion, TextView AVersion, Gcam cam)
+        public void SetValues(ImageView manufacturerLogo, TextView modelName, TextView appVersion, TextView aVersion, Gcam cam)
         {
             // A null model leaves the views unchanged.
             if (cam is null)
@@ -113,10 +113,10 @@ namespace GCamator.Classes.Controllers
             gcam = cam;
 
             // Throws if the lowercase manufacturer has no entry in LogoPath.
-            ManufacturerLogo.SetImageResource(Const.LogoPath[gcam.ManufacturerLowerString]);
-            ModelName.Text = gcam.Manufacturer + " " + gcam.Model;
-            AppVersion.Text = Const.AppVersionString + " " + gcam.AppVersion;
-            AVersion.Text = Const.AVersionPreString + " " + gcam.AndroidVersion;
+            manufacturerLogo.SetImageResource(Const.LogoPath[gcam.ManufacturerLowerString]);
+            modelName.Text = gcam.Manufacturer + " " + gcam.Model;
+            appVersion.Text = Const.AppVersionString + " " + gcam.AppVersion;
+            aVersion.Text = Const.AVersionPreString + " " + gcam.AndroidVersion;
         }
 
         public void SetValues(Gcam cam)
@@ -437,11 +437,11 @@ namespace GCamator.Classes.Controllers
         /// Callers run on async continuations, so the update is posted to the UI thread; Context
         /// has to be an Activity.
         /// </summary>
-        private void SetProgress(ProgressBar DownloadProgress, int progress)
+        private void SetProgress(ProgressBar downloadProgress, int progress)
         {
             (Context as Activity).RunOnUiThread(() =>
             {
-                DownloadProgress.Progress = progress;
+                downloadProgress.Progress = progress;
             });
         }
 
@@ -458,7 +458,7 @@ namespace GCamator.Classes.Controllers
         public void ChangeDownloadProgressState(Gcam cam)
             => ChangeDownloadProgressState(DownloadProgress, DownloadButton, cam);
 
-        public void ChangeDownloadProgressState(ProgressBar DownloadProgress, TextView DownloadButton, Gcam cam)
+        public void ChangeDownloadProgressState(ProgressBar downloadProgress, TextView downloadButton, Gcam cam)
         {
             //if state is the same do nothing
             if (cam.IsDownloadStarted == IsDownloadStarted)
@@ -469,16 +469,16 @@ namespace GCamator.Classes.Controllers
             if (cam.IsDownloadStarted)
             {
                 _isDownloadStarted = true;
-                DownloadProgress.Visibility = ViewStates.Visible;
-                DownloadButton.Text = Const.StopDownloadString;
+                downloadProgress.Visibility = ViewStates.Visible;
+                downloadButton.Text = Const.StopDownloadString;
             }
             else
             {
                 _isDownloadStarted = false;
-                DownloadProgress.Visibility = ViewStates.Gone;
+                downloadProgress.Visibility = ViewStates.Gone;
                 // Clears the bar so the next download starts from zero.
-                SetProgress(DownloadProgress, 0);
-                DownloadButton.Text = Const.StartDownloadString;
+                SetProgress(downloadProgress, 0);
+                downloadButton.Text = Const.StartDownloadString;
             }
         }
 
